@@ -50,7 +50,7 @@ namespace LisDLL
         public IFormatProvider format = new System.Globalization.CultureInfo("zh-CN", true);
         //协议定义
         public char ACK = (char)6, NAK = (char)21, EOT = (char)4, ENQ = (char)5, ETX = (char)3, STX = (char)2, LF = (char)10, CR = (char)13,
-                     ETB = (char)23, SUB = (char)26, Sp = (char)20, SOH = (char)1;
+                     ETB = (char)23, SUB = (char)26, Sp = (char)20, SOH = (char)1, VT = (char)11, FS = (char)28;
         //主机发送的数据
         public string m_ReadOriginalData = "";
         //主机分析后的数据

@@ -42,7 +42,7 @@ namespace LisDLL
                 if (m_RefObject == null)
                 {
                     System.Reflection.Assembly ass = null;
-                    ass = System.Reflection.Assembly.LoadFile(System.Windows.Forms.Application.StartupPath + @"\" + LisOperateDBRef.EXENAME + ".exe");
+                    ass = System.Reflection.Assembly.LoadFile(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, LisOperateDBRef.EXENAME + ".exe"));
                     m_type = ass.GetType("LisMonitor.Config.TESTSAMPLE");
                     m_RefObject = Activator.CreateInstance(m_type);
 
@@ -151,7 +151,7 @@ namespace LisDLL
                 if (m_RefObject == null)
                 {
                     System.Reflection.Assembly ass = null;
-                    ass = System.Reflection.Assembly.LoadFile(System.Windows.Forms.Application.StartupPath + @"\" + LisOperateDBRef.EXENAME + ".exe");
+                    ass = System.Reflection.Assembly.LoadFile(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, LisOperateDBRef.EXENAME + ".exe"));
 
                     m_type = ass.GetType("LisMonitor.Config.TESTITEM");
                     m_RefObject = Activator.CreateInstance(m_type);
