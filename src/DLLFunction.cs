@@ -498,7 +498,7 @@ namespace LisDLL
                 date = date.Replace("-", "");
                 date = date.Replace("/", "");
 
-                filepath = filepath + date.Substring(0, 4) + "\\" + date.Substring(4, 2) + "\\" + date.Substring(6) + "\\";
+                filepath = filepath + date.Substring(0, 4) + Path.DirectorySeparatorChar + date.Substring(4, 2) + Path.DirectorySeparatorChar + date.Substring(6) + Path.DirectorySeparatorChar;
                 try
                 {
                     filesname = this.GetDirectoryFile(filepath, LISDB.GetFileFormat());
@@ -540,7 +540,7 @@ namespace LisDLL
                     {
                         try
                         {
-                            filesname = this.GetDirectoryFile(dirItem + "\\", LISDB.GetFileFormat());
+                            filesname = this.GetDirectoryFile(dirItem + Path.DirectorySeparatorChar, LISDB.GetFileFormat());
                             string[] filelist = filesname.Split('|');
                             foreach (String fileitem in filelist)
                             {
@@ -755,7 +755,7 @@ namespace LisDLL
         /// <param name="MB_ItemResult">结果</param>
         public void AddMbTestItem(string MB_ItemCode, string MB_ItemResult, string ODValue, string CutoffValue)
         {
-
+            m_ItemListResult.Add(new object[] { MB_ItemCode, MB_ItemResult, ODValue, CutoffValue });
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace LisDLL
                     //备份
                     System.Threading.Thread.Sleep(1000);
                     string strSourseFile = strFile;
-                    string strDestFile = DLLFunction.LISDB.GetFilePath() + "bak\\"
+                    string strDestFile = DLLFunction.LISDB.GetFilePath() + "bak" + Path.DirectorySeparatorChar
                         + itemNameCode
                         + System.DateTime.Now.ToString("yyyyMMddHHmmss") // TIME
                         + DLLFunction.LISDB.GetFileFormat().Remove(DLLFunction.LISDB.GetFileFormat().IndexOf('*'), 1);
@@ -302,7 +302,7 @@ namespace LisDLL
             for (int i = 0; i < m_ItemListDB.Count; i++)
             {
                 m_TestSample = new TESTSAMPLE();
-                m_ItemListResult.Clear();
+                m_ItemListResult = new List<object[]>();
 
                 string[] strArray = (string[])m_ItemListDB[i];
 
@@ -329,6 +329,7 @@ namespace LisDLL
         /// </summary>
         public void ClearBarCodeLIST()
         {
+            m_BarCodeList.Clear();
         }
         #endregion
 
@@ -416,8 +417,55 @@ namespace LisDLL
                     code = "";
                     count = 0;
                 }
+                //发送申请:仪器应答ACK/NAK
+                if (m_bSend && (str == ACK.ToString() || str == NAK.ToString()))
+                {
+                    this.Tim1.Enabled = false;
+                    if (str == NAK.ToString() && !m_bEstablish)
+                    {
+                        SetTimer(2, 10);//ENQ被拒,稍后重发ENQ
+                        return;
+                    }
+                    if (str == ACK.ToString() && m_bEstablish)
+                    {
+                        RemoveFrame();
+                    }
+                    m_bEstablish = true;
+                    if (m_AstmData.Count > 0)
+                    {
+                        SendASTM();
+                        SetTimer(1, 15);
+                    }
+                    else
+                    {
+                        DLLFunction.LISDB.SendToSocket(Convert.ToString(EOT));
+                        m_bSend = false;
+                        m_bEstablish = false;
+                        DLLFunction.LISDB.SetTimeSendEnabled(true);
+                    }
+                    return;
+                }
                //记录接收到原始数据
                m_ReadOriginalData = m_ReadOriginalData + str;
+                //发送申请:命令以EOT结束
+                if (str.IndexOf(EOT) > -1 && m_ReadOriginalData.IndexOf("[ 2,701,06,") > -1)
+                {
+                    m_AnalysisData = m_ReadOriginalData.Substring(m_ReadOriginalData.IndexOf("[ 2,701,06,"));
+                    m_ReadOriginalData = m_ReadOriginalData.Substring(0, m_ReadOriginalData.IndexOf("[ 2,701,06,"));
+                    GenASTMData();
+                    m_AnalysisData = "";
+                    if (m_AstmData.Count > 0)
+                    {
+                        m_bSend = true;
+                        DLLFunction.LISDB.SendToSocket(Convert.ToString(ENQ));
+                        SetTimer(1, 15);
+                    }
+                    else
+                    {
+                        DLLFunction.LISDB.SetTimeSendEnabled(true);
+                    }
+                    return;
+                }
                 //至少接收到一组数据开始处理
                 if (str.IndexOf(FS) > -1)
                 {
@@ -759,6 +807,7 @@ namespace LisDLL
             m_bEstablish = false;
             this.Tim1.Enabled = false;
             DLLFunction.LISDB.SendToSocket(Convert.ToString(EOT));
+            DLLFunction.LISDB.SetTimeSendEnabled(true);
         }
 
         private void Tim2_Tick(object sender, EventArgs e)
