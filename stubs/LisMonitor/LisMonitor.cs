@@ -173,11 +173,8 @@ namespace LisMonitor
         public void SetTimeSendEnabled(bool enabled)
         {
             SendEnabled.Add(enabled);
-            if (TimeSendEnabled != enabled)
-            {
-                Console.WriteLine("SetTimeSendEnabled: " + enabled);
-            }
             TimeSendEnabled = enabled;
+            Console.WriteLine("SetTimeSendEnabled: " + enabled);
         }
 
         public void Edit10State(string barCode, bool state)
