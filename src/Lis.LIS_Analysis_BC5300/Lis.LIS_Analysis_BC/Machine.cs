@@ -404,19 +404,6 @@ namespace LisDLL
             try
             {
                 #region 解析通信协议ive
-                if (str.IndexOf(FS) > -1)//接收
-                {
-                    int k = str.IndexOf(FS);
-                    code = str.Substring(k + 1, str.Length - k - 1);
-                    str = str.Substring(0, k + 1);
-                    count = 1;
-                }
-                if (str.IndexOf(FS) == -1 && count == 1)
-                {
-                    str = code + str;
-                    code = "";
-                    count = 0;
-                }
                 //发送申请:仪器应答ACK/NAK
                 if (m_bSend && (str == ACK.ToString() || str == NAK.ToString()))
                 {
@@ -444,6 +431,19 @@ namespace LisDLL
                         DLLFunction.LISDB.SetTimeSendEnabled(true);
                     }
                     return;
+                }
+                if (str.IndexOf(FS) > -1)//接收
+                {
+                    int k = str.IndexOf(FS);
+                    code = str.Substring(k + 1, str.Length - k - 1);
+                    str = str.Substring(0, k + 1);
+                    count = 1;
+                }
+                if (str.IndexOf(FS) == -1 && count == 1)
+                {
+                    str = code + str;
+                    code = "";
+                    count = 0;
                 }
                //记录接收到原始数据
                m_ReadOriginalData = m_ReadOriginalData + str;
