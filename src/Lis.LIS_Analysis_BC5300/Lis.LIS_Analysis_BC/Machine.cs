@@ -448,10 +448,11 @@ namespace LisDLL
                //记录接收到原始数据
                m_ReadOriginalData = m_ReadOriginalData + str;
                 //发送申请:命令以EOT结束
-                if (str.IndexOf(EOT) > -1 && m_ReadOriginalData.IndexOf("[ 2,701,06,") > -1)
+                int nCommand = str.IndexOf(EOT) > -1 ? m_ReadOriginalData.IndexOf("[ 2,701,06,") : -1;
+                if (nCommand > -1)
                 {
-                    m_AnalysisData = m_ReadOriginalData.Substring(m_ReadOriginalData.IndexOf("[ 2,701,06,"));
-                    m_ReadOriginalData = m_ReadOriginalData.Substring(0, m_ReadOriginalData.IndexOf("[ 2,701,06,"));
+                    m_AnalysisData = m_ReadOriginalData.Substring(nCommand);
+                    m_ReadOriginalData = m_ReadOriginalData.Substring(0, nCommand);
                     GenASTMData();
                     m_AnalysisData = "";
                     if (m_AstmData.Count > 0)
