@@ -58,78 +58,78 @@ namespace LisDLL
         }
         public string SampleNO
         {
-            get { return m_type.GetField("SampleNO").ToString(); }
+            get { return Convert.ToString(m_type.GetField("SampleNO").GetValue(m_RefObject)); }
             set { m_type.GetField("SampleNO").SetValue(m_RefObject, value); }
         }
 
         public string TestDateTime
         {
-            get { return m_type.GetField("TestDateTime").ToString(); }
+            get { return Convert.ToString(m_type.GetField("TestDateTime").GetValue(m_RefObject)); }
             set { m_type.GetField("TestDateTime").SetValue(m_RefObject, value); }
         }
 
         public string TestType
         {
-            get { return m_type.GetField("TestType").ToString(); }
+            get { return Convert.ToString(m_type.GetField("TestType").GetValue(m_RefObject)); }
             set { m_type.GetField("TestType").SetValue(m_RefObject, value); }
         }
 
         public int QCIndex
         {
-            get { return Convert.ToInt16(m_type.GetField("QCIndex").ToString()); }
+            get { return Convert.ToInt16(m_type.GetField("QCIndex").GetValue(m_RefObject)); }
             set { m_type.GetField("QCIndex").SetValue(m_RefObject, value); }
         }
 
         public string BarCode
         {
-            get { return m_type.GetField("BarCode").ToString(); }
+            get { return Convert.ToString(m_type.GetField("BarCode").GetValue(m_RefObject)); }
             set { m_type.GetField("BarCode").SetValue(m_RefObject, value); }
         }
 
         public string Position
         {
-            get { return m_type.GetField("Position").ToString(); }
+            get { return Convert.ToString(m_type.GetField("Position").GetValue(m_RefObject)); }
             set { m_type.GetField("Position").SetValue(m_RefObject, value); }
         }
 
         public int ResultNum
         {
-            get { return Convert.ToInt16(m_type.GetField("ResultNum")); }
+            get { return Convert.ToInt16(m_type.GetField("ResultNum").GetValue(m_RefObject)); }
             set { m_type.GetField("ResultNum").SetValue(m_RefObject, value); }
         }
 
         public string DataStream
         {
-            get { return m_type.GetField("DataStream").ToString(); }
+            get { return Convert.ToString(m_type.GetField("DataStream").GetValue(m_RefObject)); }
             set { m_type.GetField("DataStream").SetValue(m_RefObject, value); }
         }
 
         public List<object[]> TestItem
         {
-            get { return new List<object[]>(); }
+            get { return (List<object[]>)m_type.GetField("TestItem").GetValue(m_RefObject); }
             set { m_type.GetField("TestItem").SetValue(m_RefObject, value); }
         }
 
         public List<object[]> GermWordsList
         {
-            get { return new List<object[]>(); }
+            get { return (List<object[]>)m_type.GetField("GermWordsList").GetValue(m_RefObject); }
             set { m_type.GetField("GermWordsList").SetValue(m_RefObject, value); }
         }
 
         public string MachineCode
         {
-            get { return m_type.GetField("MachineCode").ToString(); }
+            get { return Convert.ToString(m_type.GetField("MachineCode").GetValue(m_RefObject)); }
             set { m_type.GetField("MachineCode").SetValue(m_RefObject, value); }
         }
         public string GermsWords
         {
-            get { return m_type.GetField("GermsWords").ToString(); }
+            get { return Convert.ToString(m_type.GetField("GermsWords").GetValue(m_RefObject)); }
             set { m_type.GetField("GermsWords").SetValue(m_RefObject, value); }
         }
 
         public string ConfirmFlag
         {
-            get { return m_type.GetField("ConfirmFlag").ToString(); }
+            get { return Convert.ToString(m_type.GetField("ConfirmFlag").GetValue(m_RefObject)); }
             set { m_type.GetField("ConfirmFlag").SetValue(m_RefObject, value); }
         }
     }
@@ -168,66 +168,66 @@ namespace LisDLL
         }
         public string SampleNO
         {
-            get { return m_type.GetField("SampleNO").ToString(); }
+            get { return Convert.ToString(m_type.GetField("SampleNO").GetValue(m_RefObject)); }
             set { m_type.GetField("SampleNO").SetValue(m_RefObject, value); }
         }
         public string ItemCode
         {
-            get { return m_type.GetField("ItemCode").ToString(); }
+            get { return Convert.ToString(m_type.GetField("ItemCode").GetValue(m_RefObject)); }
             set { m_type.GetField("ItemCode").SetValue(m_RefObject, value); }
         }
         public string ItemResult
         {
-            get { return m_type.GetField("ItemResult").ToString(); }
+            get { return Convert.ToString(m_type.GetField("ItemResult").GetValue(m_RefObject)); }
             set { m_type.GetField("ItemResult").SetValue(m_RefObject, value); }
         }
 
         public string AntiCode
         {
-            get { return m_type.GetField("AntiCode").ToString(); }
+            get { return Convert.ToString(m_type.GetField("AntiCode").GetValue(m_RefObject)); }
             set { m_type.GetField("AntiCode").SetValue(m_RefObject, value); }
         }
 
         public string AntiName
         {
-            get { return m_type.GetField("AntiName").ToString(); }
+            get { return Convert.ToString(m_type.GetField("AntiName").GetValue(m_RefObject)); }
             set { m_type.GetField("AntiName").SetValue(m_RefObject, value); }
         }
 
         public string GermID
         {
-            get { return m_type.GetField("GermID").ToString(); }
+            get { return Convert.ToString(m_type.GetField("GermID").GetValue(m_RefObject)); }
             set { m_type.GetField("GermID").SetValue(m_RefObject, value); }
         }
         public string Flag
         {
-            get { return m_type.GetField("Flag").ToString(); }
+            get { return Convert.ToString(m_type.GetField("Flag").GetValue(m_RefObject)); }
             set { m_type.GetField("Flag").SetValue(m_RefObject, value); }
         }
         public string MIC
         {
-            get { return m_type.GetField("MIC").ToString(); }
+            get { return Convert.ToString(m_type.GetField("MIC").GetValue(m_RefObject)); }
             set { m_type.GetField("MIC").SetValue(m_RefObject, value); }
         }
         public string MB_ItemCode
         {
-            get { return m_type.GetField("MB_ItemCode").ToString(); }
+            get { return Convert.ToString(m_type.GetField("MB_ItemCode").GetValue(m_RefObject)); }
             set { m_type.GetField("MB_ItemCode").SetValue(m_RefObject, value); }
         }
 
         public string MB_ItemResult
         {
-            get { return m_type.GetField("MB_ItemResult").ToString(); }
+            get { return Convert.ToString(m_type.GetField("MB_ItemResult").GetValue(m_RefObject)); }
             set { m_type.GetField("MB_ItemResult").SetValue(m_RefObject, value); }
         }
         public string ODValue
         {
-            get { return m_type.GetField("ODValue").ToString(); }
+            get { return Convert.ToString(m_type.GetField("ODValue").GetValue(m_RefObject)); }
             set { m_type.GetField("ODValue").SetValue(m_RefObject, value); }
         }
         public string CutoffValue
         {
-            get { return m_type.GetField("CutoffValue").ToString(); }
+            get { return Convert.ToString(m_type.GetField("CutoffValue").GetValue(m_RefObject)); }
             set { m_type.GetField("CutoffValue").SetValue(m_RefObject, value); }
 
         }

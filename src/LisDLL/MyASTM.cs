@@ -181,7 +181,7 @@ namespace LisDLL
             {
                 TestItems = TestItems.Substring(0, TestItems.Length - 1);
             }
-            ret = @"O|1|" + Barcode + @"|" + Barcode + @"^^^^S1^SC|" + TestItems + @"|R||" + SampleTime + @"||||A||||" + SampleTye + @"||||||||||O" + CR.ToString();
+            ret = @"O|1|" + Barcode + @"|" + Barcode + @"^^^^S1^SC|" + TestItems + @"|" + Priority + @"||" + SampleTime + @"||||A||||" + SampleTye + @"||||||||||O" + CR.ToString();
             ret = AddFrame(ret);
             return ret;
         }

@@ -100,10 +100,15 @@ namespace Lis.LIS_Analysis_BC.Tests
             LisOperateDB.SampleStart = "1";
             LisOperateDB.SampleEnd = "2";
 
-            new Machine().StartMonitorDB();
+            Machine machine = new Machine();
+            machine.StartMonitorDB();
 
             Assert.Equal(new[] { "1 20261210 WBC=5.6", "2 20261210 RBC=4.5" },
                 LisOperateDB.Samples.Select(s => s.SampleNO + " " + s.TestDateTime + " " + string.Join(",", Items(s))));
+            // 驱动的样本包装读回主程序样本的字段值
+            TESTSAMPLE last = machine.m_TestSample;
+            Assert.Equal("2 20261210 COMMON 1 0 RBC", last.SampleNO + " " + last.TestDateTime + " " + last.TestType + " "
+                + last.ResultNum + " " + last.QCIndex + " " + last.TestItem.Single()[0]);
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace Lis.LIS_Analysis_BC.Tests
             string[] frames = LisOperateDB.Sent.Skip(1).Select(f => f.Length > 3 ? f.Substring(1, 2) : f).ToArray();
             Assert.Equal(new[] { "1H", "2P", "2P", "3O", "4C", "5L", EOT }, frames);
             Assert.Contains("|Serum|", LisOperateDB.Sent[4]);
+            Assert.Contains("^^^RBC^|S||", LisOperateDB.Sent[4]);
             Assert.Equal(new[] { false, true }, LisOperateDB.SendEnabled);
             Assert.Equal("", machine.m_ReadOriginalData);
             Assert.False(machine.m_bSend);
