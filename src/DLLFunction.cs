@@ -661,10 +661,10 @@ namespace LisDLL
         {
             int index = 0;
             string strEnd = "";
-            index = result.IndexOf('+');
+            index = result.LastIndexOfAny(new char[] { '+', '-' });
             strEnd = result.Substring(index + 1, result.Length - 1 - index);
             result = result.Remove(index + 1, strEnd.Length);
-            strEnd = strEnd.Replace("0", "");
+            strEnd = strEnd.TrimStart('0');
             result = result + strEnd;
         }
 
@@ -686,7 +686,7 @@ namespace LisDLL
                 fristnum = result.Substring(0, result.IndexOf("e"));
             }
             fristnum = Math.Round(Convert.ToDouble(fristnum), 2).ToString();
-            endnum = result.Substring(result.IndexOf("+") + 1);
+            endnum = result.Substring(result.ToUpper().IndexOf("E") + 1);
             endnum = int.Parse(endnum).ToString();
             return fristnum += "*10^" + endnum;
         }
@@ -1604,7 +1604,7 @@ namespace LisDLL
             Bitmap bf = new Bitmap(340, 250);
             try
             {
-                short[] gra = new short[10];
+                short[] gra = new short[15];
                 string[] tempStr = strImg.Split('|');
                 for (int i = 0; i < tempStr.Length; i++)
                 {

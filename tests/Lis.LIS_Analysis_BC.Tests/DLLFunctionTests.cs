@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using LisDLL;
@@ -49,6 +50,28 @@ namespace Lis.LIS_Analysis_BC.Tests
 
             machine.AddMbTestItem("HBsAg", "阳性", "1.20", "0.10");
             Assert.Equal(new object[] { "HBsAg", "阳性", "1.20", "0.10" }, machine.m_ItemListResult.Single());
+        }
+
+        [Fact]
+        public void ScientificResults_KeepTheirExponent()
+        {
+            Machine machine = new Machine();
+            string result = "1.20E+010";
+            machine.RemoveResult00(ref result);
+            Assert.Equal("1.20E+10", result);
+            result = "1.05E-05";
+            machine.RemoveResult00(ref result);
+            Assert.Equal("1.05E-5", result);
+
+            Assert.Equal("5.6*10^10", machine.ConvertoTenDecimer("5.6E+10"));
+            Assert.Equal("1.23*10^-5", machine.ConvertoTenDecimer("1.234e-05"));
+        }
+
+        [Fact]
+        public void ConvertImageStringSA9000_DrawsTheChart()
+        {
+            Bitmap chart = new Machine().ConvertImageStringSA9000("1|2|3|4|5|1|2|3|4|5|2|3|4|5|1");
+            Assert.Equal(Color.Blue.ToArgb(), chart.GetPixel(100, 20).ToArgb());
         }
     }
 }
