@@ -403,7 +403,7 @@ namespace LisDLL
         {
             try
             {
-                #region 解析通信协议ive
+                #region 解析通信协议
                 //发送申请:仪器应答ACK/NAK
                 if (m_bSend && (str == ACK.ToString() || str == NAK.ToString()))
                 {
@@ -678,18 +678,18 @@ namespace LisDLL
             Dictionary<string, string> order_info = new Dictionary<string, string>();
             List<string> item_info = new List<string>();
 
-            string strTemp1 = string.Empty;
-            string strTemp2 = string.Empty;
-            string strTemp3 = string.Empty;
-            string strTemp4 = string.Empty;
-            string strTemp5 = string.Empty;
-            string strTemp6 = string.Empty;
-            string strTemp7 = string.Empty;
-            string strTemp8 = string.Empty;
-            string strTemp9 = string.Empty;
-            string strTemp10 = string.Empty;
-            string strTemp11 = string.Empty;
-            string strTemp12 = string.Empty;
+            string barcode = string.Empty;
+            string sampleNo = string.Empty;
+            string rackNo = string.Empty;
+            string rackPos = string.Empty;
+            string priority = string.Empty;
+            string sampleType = string.Empty;
+            string patientName = string.Empty;
+            string patientSex = string.Empty;
+            string patientNo = string.Empty;
+            string patientAge = string.Empty;
+            string sampleTime = string.Empty;
+            string patientDept = string.Empty;
             string itemid = string.Empty;//项目编号
             int nPos = 0;
             int nPosNext = 0;
@@ -704,37 +704,37 @@ namespace LisDLL
                 {
                     return 0;
                 }
-                strTemp1 = m_AnalysisData.Substring(nPos, nPosNext - nPos);
-                strTemp1.Trim();
-                if (strTemp1 != "")
+                barcode = m_AnalysisData.Substring(nPos, nPosNext - nPos);
+                barcode.Trim();
+                if (barcode != "")
                 {
                     order_info.Clear();
                     item_info.Clear();
                     // 取样本
-                    order_info.Add("Barcode", strTemp1);
-                    order_info.Add("SampleNO", strTemp2);
-                    order_info.Add("RackNO", strTemp3);
-                    order_info.Add("RackPos", strTemp4);
-                    order_info.Add("Priority", strTemp5);
-                    order_info.Add("SampleTye", strTemp6);
-                    order_info.Add("PatientNO", strTemp9);
-                    order_info.Add("PatientName", strTemp7);
-                    order_info.Add("PatientSex", strTemp8);
-                    order_info.Add("PatientAge", strTemp10);
-                    order_info.Add("SampleTime", strTemp11);
-                    order_info.Add("PatientDept", strTemp12);
+                    order_info.Add("Barcode", barcode);
+                    order_info.Add("SampleNO", sampleNo);
+                    order_info.Add("RackNO", rackNo);
+                    order_info.Add("RackPos", rackPos);
+                    order_info.Add("Priority", priority);
+                    order_info.Add("SampleTye", sampleType);
+                    order_info.Add("PatientNO", patientNo);
+                    order_info.Add("PatientName", patientName);
+                    order_info.Add("PatientSex", patientSex);
+                    order_info.Add("PatientAge", patientAge);
+                    order_info.Add("SampleTime", sampleTime);
+                    order_info.Add("PatientDept", patientDept);
                     order_info.Add("DoctID", itemid);
 
                     int ret = DLLFunction.LISDB.GetSampleInfo(ref order_info, ref item_info);
                     if (ret == -1)
                     {
                         nPos = nPosNext + 1;
-                        DLLFunction.LISDB.Edit10State(strTemp1, false);
+                        DLLFunction.LISDB.Edit10State(barcode, false);
                     }
                     else if (item_info.Count == 0)
                     {
                         nPos = nPosNext + 1;
-                        DLLFunction.LISDB.Edit10State(strTemp1, false);
+                        DLLFunction.LISDB.Edit10State(barcode, false);
                     }
                     else
                     {
@@ -752,7 +752,7 @@ namespace LisDLL
                         }
                         //生成order
                         m_Astm.GetMessageOrder(item_info, order_info, ref m_AstmData);
-                        DLLFunction.LISDB.Edit10State(strTemp1, true);
+                        DLLFunction.LISDB.Edit10State(barcode, true);
                         nPos = nPosNext + 1;
                     }
                 }
@@ -907,7 +907,7 @@ namespace LisDLL
             g.DrawString("0", new Font("黑体", 12), Brushes.Black, 5, 125);
             g.DrawString("100", new Font("黑体", 12), Brushes.Black, 112, 125);
             g.DrawString("200 fL", new Font("黑体", 12), Brushes.Black, 226, 125);
-            ImgSaveYoTable(tmpimg, "WBC", sno, testdate);
+            ImgSaveToTable(tmpimg, "WBC", sno, testdate);
         }
         /// <summary>
         /// 图片处理红细胞
@@ -963,7 +963,7 @@ namespace LisDLL
             g.DrawString("100", new Font("黑体", 12), Brushes.Black, 75, 125);
             g.DrawString("200", new Font("黑体", 12), Brushes.Black, 155, 125);
             g.DrawString("fL", new Font("黑体", 12), Brushes.Black, 248, 125);
-            ImgSaveYoTable(tmpimg, "RBC", sno, testdate);
+            ImgSaveToTable(tmpimg, "RBC", sno, testdate);
         }
         /// <summary>
         /// 图片处理血小板
@@ -1022,12 +1022,12 @@ namespace LisDLL
             g.DrawString("20", new Font("黑体", 12), Brushes.Black, 123, 125);
             g.DrawString("30", new Font("黑体", 12), Brushes.Black, 187, 125);
             g.DrawString("fL", new Font("黑体", 12), Brushes.Black, 248, 125);
-            ImgSaveYoTable(tmpimg, "PLT", sno, testdate);
+            ImgSaveToTable(tmpimg, "PLT", sno, testdate);
         }
         /// <summary>
         /// 图片写入
         /// </summary>
-        private void ImgSaveYoTable(Bitmap Img, string ImgName, string sno, string testdate)
+        private void ImgSaveToTable(Bitmap Img, string ImgName, string sno, string testdate)
         {
             MemoryStream ms = new MemoryStream();
             Img.Save(ms, ImageFormat.Gif);
