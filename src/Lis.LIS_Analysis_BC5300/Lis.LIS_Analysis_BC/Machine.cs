@@ -358,7 +358,6 @@ namespace LisDLL
                 }
                 sendBuffer = sendBuffer + "]" + EOT;
 
-                StringBuilder sb = new StringBuilder(sendBuffer);
                 for (int k = 0; k < sendBuffer.Length; k++)
                 {
                     InceptChar(sendBuffer[k].ToString());
@@ -474,9 +473,9 @@ namespace LisDLL
                     int MSHIndex = 0;
                     if (m_ReadOriginalData.IndexOf("UNICODE") > -1)
                     {
-                        char cLineFeedVT = (char)VT;
-                        char cLineFeedFS = (char)FS;
-                        char cLineFeedCR = (char)CR;
+                        char cLineFeedVT = VT;
+                        char cLineFeedFS = FS;
+                        char cLineFeedCR = CR;
                         string strResult = "";
                         MSHIndex = m_ReadOriginalData.IndexOf("MSH", 0);
                         MSTIndex = m_ReadOriginalData.IndexOf("UNICODE", MSHIndex + 1);
@@ -841,7 +840,7 @@ namespace LisDLL
             tmpStream.Close();
             FileStream fileStream = new FileStream(file, FileMode.Open);
             //创建2进制数组
-            int dataStreamLength = int.Parse(fileStream.Length.ToString());
+            int dataStreamLength = (int)fileStream.Length;
 
             Byte[] tmpbyte = new Byte[dataStreamLength];
             //读取二进制数组流长度
@@ -864,13 +863,7 @@ namespace LisDLL
             ImgStr = ImgStr.Replace("\n", "");
             ImgStr = ImgStr.Replace("\r", "");
 
-            byte[] ImgByte = new byte[ImgStr.Length];
-            ImgByte = Convert.FromBase64String(ImgStr);
-            string ImgString = "";
-            for (int i = 0; i < ImgByte.Length; i++)
-            {
-                ImgString += ImgByte[i].ToString();
-            }
+            byte[] ImgByte = Convert.FromBase64String(ImgStr);
             //数组:y1,x128...x255,x0,x1....x128
             int[] Img = new int[256];
             for (int i = 0; i < ImgByte.Length; i += 2)
@@ -886,7 +879,7 @@ namespace LisDLL
             g.DrawLine(new Pen(Color.White, 300), 145, -1, 145, 155);//清除老图片
             for (int i = 1; i < Img.Length / 2; i++)
             {
-                g.DrawLine(new Pen(Color.Black, 1), (i - 1) * 2 + 10, 120 - (int.Parse(Img[i - 1].ToString()) / 41), (i) * 2 + 10, 120 - (int.Parse(Img[i].ToString()) / 41));//曲线
+                g.DrawLine(new Pen(Color.Black, 1), (i - 1) * 2 + 10, 120 - (Img[i - 1] / 41), (i) * 2 + 10, 120 - (Img[i] / 41));//曲线
             }
             //虚线
             Pen p = new Pen(Color.Black, 1);
@@ -917,13 +910,7 @@ namespace LisDLL
             string ImgStr = ImgStream;
             ImgStr = ImgStr.Replace(Convert.ToString('\n'), "");
             ImgStr = ImgStr.Replace(Convert.ToString('\r'), "");
-            byte[] ImgByte = new byte[ImgStr.Length];
-            ImgByte = Convert.FromBase64String(ImgStr);
-            string ImgString = "";
-            for (int i = 0; i < ImgByte.Length; i++)
-            {
-                ImgString += ImgByte[i].ToString();
-            }
+            byte[] ImgByte = Convert.FromBase64String(ImgStr);
             //数组:y1,x128...x255,x0,x1....x128
             int[] Img = new int[256];
             for (int i = 0; i < ImgByte.Length; i += 2)
@@ -939,7 +926,7 @@ namespace LisDLL
             g.DrawLine(new Pen(Color.White, 300), 145, -1, 145, 155);//清除老图片
             for (int i = 1; i < Img.Length; i++)
             {
-                g.DrawLine(new Pen(Color.Black, 1), (i - 1 + 10), 120 - (float.Parse(Img[i - 1].ToString()) / 2.55f), (i + 10), 120 - float.Parse(Img[i].ToString()) / 2.55f);//曲线
+                g.DrawLine(new Pen(Color.Black, 1), (i - 1 + 10), 120 - (Img[i - 1] / 2.55f), (i + 10), 120 - Img[i] / 2.55f);//曲线
             }
             //虚线
             Pen p = new Pen(Color.Black, 1);
@@ -973,13 +960,7 @@ namespace LisDLL
             string ImgStr = ImgStream;
             ImgStr = ImgStr.Replace("\n", "");
             ImgStr = ImgStr.Replace("\r", "");
-            byte[] ImgByte = new byte[ImgStr.Length];
-            ImgByte = Convert.FromBase64String(ImgStr);
-            string ImgString = "";
-            for (int i = 0; i < ImgByte.Length; i++)
-            {
-                ImgString += ImgByte[i].ToString();
-            }
+            byte[] ImgByte = Convert.FromBase64String(ImgStr);
             //数组:y1,x128...x255,x0,x1....x128
             int[] Img = new int[256];
             for (int i = 0; i < ImgByte.Length; i += 2)
@@ -995,7 +976,7 @@ namespace LisDLL
             g.DrawLine(new Pen(Color.White, 300), 145, -1, 145, 155);//清除老图片
             for (int i = 1; i < Img.Length / 4; i++)
             {
-                g.DrawLine(new Pen(Color.Black, 1), (i - 1) * 4 + 10, 120 - (float.Parse(Img[i - 1].ToString()) / 2.55f), (i) * 4 + 10, 120 - float.Parse(Img[i].ToString()) / 2.55f);//曲线
+                g.DrawLine(new Pen(Color.Black, 1), (i - 1) * 4 + 10, 120 - (Img[i - 1] / 2.55f), (i) * 4 + 10, 120 - Img[i] / 2.55f);//曲线
             }
             //虚线
             Pen p = new Pen(Color.Black, 1);
@@ -1031,7 +1012,6 @@ namespace LisDLL
         {
             MemoryStream ms = new MemoryStream();
             Img.Save(ms, ImageFormat.Gif);
-            long j = ms.Capacity;
             byte[] file = ms.ToArray();
             ms.Close();
         }
