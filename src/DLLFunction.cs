@@ -455,16 +455,16 @@ namespace LisDLL
             string NewFilename;
             for (int i = 0; i < namelist.Count; i++)
             {
-                string filename = fileNameList[i].ToString();
+                string filename = fileNameList[i];
                 string sheetname = namelist[i].ToString();
                 sheetname = sheetname.Substring(0, sheetname.IndexOf('.'));
-                if (filename.ToString().Length > 0)
+                if (filename.Length > 0)
                 {
                     NewFilename = filename.Replace("xls", "csv");
                     //Excel转csv
                     object Nothing = System.Reflection.Missing.Value;
                     Microsoft.Office.Interop.Excel.Application excel = new Microsoft.Office.Interop.Excel.ApplicationClass();
-                    Microsoft.Office.Interop.Excel.Workbook wb = excel.Application.Workbooks.Open(filename.ToString(), Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing);
+                    Microsoft.Office.Interop.Excel.Workbook wb = excel.Application.Workbooks.Open(filename, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing);
                     Microsoft.Office.Interop.Excel.Worksheet sheet = (Microsoft.Office.Interop.Excel.Worksheet)wb.Worksheets[sheetname];
                     sheet.SaveAs(NewFilename, Microsoft.Office.Interop.Excel.XlFileFormat.xlCSV, Nothing, Nothing, false, false, false, Nothing, Nothing, false);
                     wb.Close(false, Nothing, Nothing);
@@ -580,7 +580,7 @@ namespace LisDLL
                 //
                 for (int i = 1; i <= icount; i++)
                 {
-                    string SheetName = ((_Worksheet)(Worksheet)m_workbook.Worksheets[i]).Name;
+                    string SheetName = ((Worksheet)m_workbook.Worksheets[i]).Name;
                     LSheetName.Add(SheetName);
                 }
                 m_workbook.Close(false, filePath, false);
@@ -675,20 +675,20 @@ namespace LisDLL
         /// <returns></returns>
         public string ConvertoTenDecimer(string result)
         {
-            string fristnum = "";
+            string firstnum = "";
             string endnum = "";
             if (result.IndexOf("E") > 0)
             {
-                fristnum = result.Substring(0, result.IndexOf("E"));
+                firstnum = result.Substring(0, result.IndexOf("E"));
             }
             else
             {
-                fristnum = result.Substring(0, result.IndexOf("e"));
+                firstnum = result.Substring(0, result.IndexOf("e"));
             }
-            fristnum = Math.Round(Convert.ToDouble(fristnum), 2).ToString();
+            firstnum = Math.Round(Convert.ToDouble(firstnum), 2).ToString();
             endnum = result.Substring(result.ToUpper().IndexOf("E") + 1);
             endnum = int.Parse(endnum).ToString();
-            return fristnum += "*10^" + endnum;
+            return firstnum += "*10^" + endnum;
         }
 
 
@@ -712,7 +712,7 @@ namespace LisDLL
                     {
                         if (arrTemp[i] != "")
                         {
-                            arrList.Add(arrTemp[i].ToString());
+                            arrList.Add(arrTemp[i]);
                         }
                     }
                 }
@@ -957,7 +957,7 @@ namespace LisDLL
             try
             {
                 System.Globalization.CultureInfo ufomt = new System.Globalization.CultureInfo("en-us");
-                temp = Convert.ToString(Convert.ToDouble(result).ToString("e02", ufomt));
+                temp = Convert.ToDouble(result).ToString("e02", ufomt);
 
             }
             catch
@@ -1033,24 +1033,24 @@ namespace LisDLL
         }
         protected virtual string GetAntiFlag(string p)
         {
-            string resule_OD = string.Empty;
+            string result = string.Empty;
 
             switch (p)
             {
                 case "敏感":
-                    resule_OD = "S";
+                    result = "S";
                     break;
                 case "耐药":
-                    resule_OD = "R";
+                    result = "R";
                     break;
                 case "中介":
-                    resule_OD = "I";
+                    result = "I";
                     break;
                 default:
-                    resule_OD = "";
+                    result = "";
                     break;
             }
-            return resule_OD;
+            return result;
         }
         /// <summary>
         /// 从2040报告image表中读取jpg文件并转换为图片

@@ -117,12 +117,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public interface _Worksheet
-    {
-        string Name { get; }
-    }
-
-    public class Worksheet : _Worksheet
+    public class Worksheet
     {
         internal readonly List<object[]> Rows = new List<object[]>();
 
