@@ -36,7 +36,7 @@ namespace LisDLL
             string SampleType = string.Empty;
             string PatientName = string.Empty;
             string PatientNO = string.Empty;
-            string YesNo = string.Empty;
+            string DocID = string.Empty;
             string PatientSex = string.Empty;
             string PatientAge = string.Empty;
             string SampleTime = string.Empty;
@@ -60,7 +60,7 @@ namespace LisDLL
 
             ReConvertData = GetHeader();
             Ret.Add(ReConvertData);
-            ReConvertData = GetPatientInfo(Barcode, SampleId, Priority, PatientNO, SampleTime, SampleType, PatientName, YesNo, PatientDept, PatientAge, PatientSex);
+            ReConvertData = GetPatientInfo(Barcode, SampleId, Priority, PatientNO, SampleTime, SampleType, PatientName, DocID, PatientDept, PatientAge, PatientSex);
             Ret.Add(ReConvertData);
             ReConvertData = GetTestOrder(TestOrder, Barcode, Priority, SampleTime, SampleType);
             Ret.Add(ReConvertData);
@@ -171,10 +171,8 @@ namespace LisDLL
         {
             string ret = string.Empty;
             string TestItems = string.Empty;
-            string OneItem = string.Empty;
-            foreach (string One in TestOrder)
+            foreach (string OneItem in TestOrder)
             {
-                OneItem = One;
                 TestItems += @"^^^" + OneItem + @"^\";
             }
             if (TestItems.Length > 0)
