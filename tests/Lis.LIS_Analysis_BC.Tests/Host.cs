@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using LisMonitor;
 using Xunit;
 
@@ -26,6 +28,27 @@ namespace Lis.LIS_Analysis_BC.Tests
             Directory.CreateDirectory(dir);
             LisOperateDB.FilePath = LisOperateDB.ImageDir = dir;
             return dir;
+        }
+
+        /// <summary>
+        /// 运行act,关闭它弹出的每个消息框,返回消息框个数
+        /// </summary>
+        public static int MessageBoxes(Action act)
+        {
+            int boxes = 0;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    boxes++;
+                    form.Close();
+                }
+            };
+            timer.Start();
+            act();
+            timer.Dispose();
+            return boxes;
         }
     }
 }

@@ -60,6 +60,13 @@ namespace Lis.LIS_Analysis_BC.Tests
             machine.InceptChar("\u000bMSH|^~\\&|BC-5300|Mindray|||20261210101600||ORU^R01|43|P|2.3.1||||||UNICODE\rPID|1\r\u001c\r");
             Assert.Contains("MSA|AA|43", LisOperateDB.Sent.Last());
             Assert.Single(LisOperateDB.Samples);
+
+            // 最后一段没有回车也照收
+            machine.InceptChar("\u000bMSH|^~\\&|BC-5300|Mindray|||20261210101700||ORU^R01|44|P|2.3.1||||||UNICODE\rOBR|1||18||||20261210101700\rOBX|1|NM|6690-2^WBC^LN||6.10\u001c\r");
+            Assert.Equal(new[] { "WBC=6.10" }, Items(LisOperateDB.Samples.Last()));
+            // 解析失败要告诉用户
+            Assert.Equal(1, Host.MessageBoxes(() => machine.InceptChar("\u000bMSH|^~\\&|BC-5300|Mindray|||20261210101800||ORU^R01|45|P|2.3.1||||||UNICODE\rOBR|1||19\r\u001c\r")));
+            Assert.Equal(2, LisOperateDB.Samples.Count);
         }
 
         [Fact]
@@ -70,15 +77,16 @@ namespace Lis.LIS_Analysis_BC.Tests
             LisOperateDB.FileFormat = "*.txt";
             string text = "0001" + "1".PadRight(14) + "0.35 阴性(-)(猫上皮)\r\n"
                 + "0002" + "2@x".PadRight(14) + "1.20(尘螨)\r\n"
-                + "0003" + "".PadRight(14) + "0.10(尘螨)\r\n";
+                + "0003" + "".PadRight(14) + "0.10(尘螨)\r\n"
+                + "0004" + "4".PadRight(14) + "0.80 弱阳性(+-)(尘螨)\r\n";
             File.WriteAllText(dir + "r1.txt", text, Encoding.GetEncoding("GB2312"));
 
             new Machine().StartMonitorDoc();
 
-            Assert.Equal(new[] { "1", "2" }, LisOperateDB.Samples.Select(s => s.SampleNO));
-            Assert.Equal("(猫上皮)=0.35", Items(LisOperateDB.Samples[0])[0]);
-            Assert.StartsWith("(狗上皮)=0.35", Items(LisOperateDB.Samples[0])[1]);
+            Assert.Equal(new[] { "1", "2", "4" }, LisOperateDB.Samples.Select(s => s.SampleNO));
+            Assert.Equal(new[] { "(猫上皮)=0.35", "(狗上皮)=0.35" }, Items(LisOperateDB.Samples[0]));
             Assert.Equal(new[] { "(尘螨)=1.20" }, Items(LisOperateDB.Samples[1]));
+            Assert.Equal(new[] { "(尘螨)=0.80" }, Items(LisOperateDB.Samples[2]));
             Assert.Equal(text, LisOperateDB.Shown.Single());
             Assert.False(File.Exists(dir + "r1.txt"));
             Assert.EndsWith(".txt", Directory.GetFiles(dir + "bak").Single());
@@ -109,6 +117,10 @@ namespace Lis.LIS_Analysis_BC.Tests
             TESTSAMPLE last = machine.m_TestSample;
             Assert.Equal("2 20261210 COMMON 1 0 RBC", last.SampleNO + " " + last.TestDateTime + " " + last.TestType + " "
                 + last.ResultNum + " " + last.QCIndex + " " + last.TestItem.Single()[0]);
+
+            // 查询失败要告诉用户
+            LisOperateDB.TestDate = "";
+            Assert.Equal(1, Host.MessageBoxes(machine.StartMonitorDB));
         }
 
         [Fact]
@@ -124,7 +136,7 @@ namespace Lis.LIS_Analysis_BC.Tests
             machine.ClearBarCodeLIST();
             Assert.Empty(machine.m_BarCodeList);
 
-            machine.m_AnalysisData = "[ 2,701,02,1234567890123,0B123]";
+            machine.m_AnalysisData = "[ 2,701,02,1234567890123,0B123 ]";
             machine.Edit10State();
             Assert.Equal(new[] { "B123 True" }, LisOperateDB.Marked);
         }

@@ -74,6 +74,8 @@ namespace LisDLL
                     StreamReader sr = new StreamReader(fsRead, Encoding.GetEncoding("GB2312"));
                     sr.BaseStream.Seek(0, SeekOrigin.Begin);
                     string str = sr.ReadToEnd();
+                    sr.Close();
+                    fsRead.Close();
                     string[] strArray = str.Split('\n');
                     if (strArray.Length > 0)
                     {
@@ -88,8 +90,6 @@ namespace LisDLL
                         DLLFunction.LISDB.ShowMachineOriginalData(str);
                     }
 
-                    sr.Close();
-                    fsRead.Close();
                     //备份
                     System.Threading.Thread.Sleep(1000);
                     string strSourseFile = strFile;
@@ -182,7 +182,7 @@ namespace LisDLL
                         ipos = dr[0].ToString().IndexOf("(", ipos + 1);
 
                     // parse VALUE
-                    resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("阴性", "    ").Replace("阳性", "    ").Replace("(-)", "   ").Replace("(+)", "   ").Replace("弱阳性", "      ").Replace("(+-)", "    ");
+                    resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("阴性", "    ").Replace("弱阳性", "      ").Replace("阳性", "    ").Replace("(-)", "   ").Replace("(+)", "   ").Replace("(+-)", "    ");
 
                     ipos2 = dr[0].ToString().IndexOf(")");
                     if (dr[0].ToString().IndexOf("性(") > -1)
@@ -193,7 +193,7 @@ namespace LisDLL
 
                     if (itemNameCN.IndexOf("猫上皮") > -1)
                     {
-                        resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("阴性", "    ").Replace("阳性", "    ").Replace("阴性(-)", "       ").Replace("阳性(+)", "       ").Replace("弱阳性", "      ").Replace("弱阳性(+-)", "          ");
+                        resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("弱阳性(+-)", "          ").Replace("阴性(-)", "       ").Replace("阳性(+)", "       ").Replace("弱阳性", "      ").Replace("阴性", "    ").Replace("阳性", "    ");
                         itemNameCN = "(狗上皮)";
                         AddTestItem(itemNameCN, resultValue, "VALUERESULT");
                     }
@@ -203,7 +203,7 @@ namespace LisDLL
                         itemNameCN = "(烟曲菌)";
                         AddTestItem(itemNameCN, resultValue, "VALUERESULT");
 
-                        resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("阴性", "    ").Replace("阳性", "    ").Replace("阴性(-)", "       ").Replace("阳性(+)", "       ").Replace("弱阳性", "      ").Replace("弱阳性(+-)", "          ");
+                        resultValue = dr[0].ToString().Substring(18, ipos - 18).Trim().Replace("弱阳性(+-)", "          ").Replace("阴性(-)", "       ").Replace("阳性(+)", "       ").Replace("弱阳性", "      ").Replace("阴性", "    ").Replace("阳性", "    ");
                         itemNameCN = "(白色念珠菌)";
                         AddTestItem(itemNameCN, resultValue, "VALUERESULT");
                     }
@@ -277,9 +277,9 @@ namespace LisDLL
                 InputDataDB();
                 DLLFunction.LISDB.InsertResult(m_TestSampleList,false);
             }
-            catch
+            catch (Exception e)
             {
-                GC.Collect();
+                MessageBox.Show(System.DateTime.Now.ToString() + e.ToString());
             }
             GC.Collect();
         }
@@ -388,7 +388,7 @@ namespace LisDLL
                     return;
                 }
                 strBuffer = m_AnalysisData.Substring(nStart, nPos - nStart);
-                strBuffer.Trim();
+                strBuffer = strBuffer.Trim();
                 DLLFunction.LISDB.Edit10State(strBuffer, true);
             }
         }
@@ -498,8 +498,9 @@ namespace LisDLL
                 }
                 #endregion
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(System.DateTime.Now.ToString() + e.ToString());
                 m_ReadOriginalData = ""; m_AnalysisData = ""; m_TestSampleList.Clear(); m_ItemListResult.Clear();
             }
             finally
@@ -534,7 +535,7 @@ namespace LisDLL
             if (start < 0)
                 return -1;
 
-            end = m_AnalysisData.IndexOf(CR, start + 1);
+            end = m_AnalysisData.IndexOfAny(new char[] { CR, FS }, start + 1);
             strOBR = m_AnalysisData.Substring(start, end - start);
             string[] seg = strOBR.Split('|');
             testDateTime = seg[7].Substring(0, 8);
@@ -547,7 +548,7 @@ namespace LisDLL
                 {
                     break;
                 }
-                end = m_AnalysisData.IndexOf(CR, start + 3);
+                end = m_AnalysisData.IndexOfAny(new char[] { CR, FS }, start + 3);
 
                 string strSeg = string.Empty;
                 strSeg = m_AnalysisData.Substring(start, end - start);
@@ -832,10 +833,12 @@ namespace LisDLL
         private void ImgDIFF(string ItemCode, string result, string sno, string testdate)
         {
             MemoryStream tmpStream = new MemoryStream(Convert.FromBase64String(result));
-            Bitmap map = new Bitmap(tmpStream);
-            map = SetInvert(map);
             string file = @".\" + ItemCode + ".gif";
-            map.Save(file, ImageFormat.Gif);
+            using (Bitmap image = new Bitmap(tmpStream))
+            using (Bitmap map = SetInvert(image))
+            {
+                map.Save(file, ImageFormat.Gif);
+            }
             tmpStream.Flush();
             tmpStream.Close();
             FileStream fileStream = new FileStream(file, FileMode.Open);
@@ -1102,6 +1105,7 @@ namespace LisDLL
                 }
             }
             img = (Bitmap)bmp1.Clone();
+            bmp1.Dispose();
             return img;
         }
 
