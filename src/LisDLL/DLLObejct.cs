@@ -51,6 +51,7 @@ namespace LisDLL
             catch
             {
                 System.Windows.Forms.MessageBox.Show("加载" + LisOperateDBRef.EXENAME + ".exe失败!");
+                throw;
 
             }
 
@@ -161,6 +162,7 @@ namespace LisDLL
             catch
             {
                 System.Windows.Forms.MessageBox.Show("加载" + LisOperateDBRef.EXENAME + ".exe失败!");
+                throw;
 
             }
 

@@ -27,6 +27,7 @@ namespace LisDLL
             catch
             {
                 System.Windows.Forms.MessageBox.Show("加载" + EXENAME + ".exe失败!");
+                throw;
             }
 
             GC.Collect();

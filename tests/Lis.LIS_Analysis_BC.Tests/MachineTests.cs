@@ -124,6 +124,25 @@ namespace Lis.LIS_Analysis_BC.Tests
         }
 
         [Fact]
+        public void MissingHost_StopsBuildingTheWrappers()
+        {
+            LisOperateDBRef.EXENAME = "Missing";
+            try
+            {
+                Host.MessageBoxes(() =>
+                {
+                    Assert.ThrowsAny<Exception>(() => new TESTSAMPLE());
+                    Assert.ThrowsAny<Exception>(() => new TESTITEM());
+                    Assert.ThrowsAny<Exception>(() => new LisOperateDBRef());
+                });
+            }
+            finally
+            {
+                LisOperateDBRef.EXENAME = "LisMonitor";
+            }
+        }
+
+        [Fact]
         public void OtherPublicCalls_InvertClearAndMarkCommand()
         {
             Host.Reset();
