@@ -627,7 +627,7 @@ namespace LisDLL
                 else
                 {
                     string[] left_right = range.Split('-');
-                    if ((double.Parse(result) > double.Parse(left_right[0])) && (double.Parse(result) < double.Parse(left_right[1])))
+                    if ((double.Parse(result) >= double.Parse(left_right[0])) && (double.Parse(result) <= double.Parse(left_right[1])))
                     {
                         finalResult = "正常";
                     }
@@ -1101,8 +1101,14 @@ namespace LisDLL
             {
                 if (System.IO.File.Exists(LISDB.GetFilePath() + filename + ".jpg"))
                 {
-                    fs.Close();
-                    ms.Close();
+                    if (fs != null)
+                    {
+                        fs.Close();
+                    }
+                    if (ms != null)
+                    {
+                        ms.Close();
+                    }
                     System.IO.File.Delete(LISDB.GetFilePath() + filename + ".jpg");
                 }
 
@@ -2297,6 +2303,7 @@ namespace LisDLL
                 Bitmap tempImg = new Bitmap(435, 380);
                 Graphics g = Graphics.FromImage(tempImg);
                 Point[] ptr = new Point[40];
+                g.DrawLine(new Pen(Color.White, 800), 0, 0, 435, 0);
                 for (int i = 0; i < gra.Length; i++)
                 {
                     int x = i * 8 + 28;
@@ -2304,7 +2311,6 @@ namespace LisDLL
                     ptr[i] = new Point(x, y);
                     g.DrawRectangle(new Pen(Color.Black, 2), x - 2, y - 1, 3, 3);
                 }
-                g.DrawLine(new Pen(Color.White, 800), 0, 0, 435, 0);
                 g.InterpolationMode = InterpolationMode.High;           //双三次插值法
                 g.SmoothingMode = SmoothingMode.HighQuality;            //高质量的光滑处理算法 
                 g.DrawString("荧光强度", new Font("Arial", 12), Brushes.Black, 5, 0);

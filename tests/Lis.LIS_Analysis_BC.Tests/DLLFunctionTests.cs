@@ -68,10 +68,26 @@ namespace Lis.LIS_Analysis_BC.Tests
         }
 
         [Fact]
+        public void DefinitionNature_CountsTheBoundsAsNormal()
+        {
+            Machine machine = new Machine();
+            Assert.Equal("正常", machine.DefinitionNature("3.50-5.50", "3.50"));
+            Assert.Equal("正常", machine.DefinitionNature("3.50-5.50", "5.50"));
+        }
+
+        [Fact]
         public void ConvertImageStringSA9000_DrawsTheChart()
         {
             Bitmap chart = new Machine().ConvertImageStringSA9000("1|2|3|4|5|1|2|3|4|5|2|3|4|5|1");
             Assert.Equal(Color.Blue.ToArgb(), chart.GetPixel(100, 20).ToArgb());
+        }
+
+        [Fact]
+        public void ConvertImageStringGenePCR_KeepsThePointMarkers()
+        {
+            Bitmap chart = new Machine().ConvertImageStringGenePCR(Enumerable.Repeat(10.0, 40).ToArray());
+            // 第6点(x=68,y=290)的方框
+            Assert.Equal(Color.Black.ToArgb(), chart.GetPixel(66, 288).ToArgb());
         }
     }
 }
